@@ -100,11 +100,11 @@ namespace RALSALIO {
 		}
 
 		void LoadGameScene() {
-			SceneManager.LoadSceneAsync((int)(Scene.GameScene));
+			SceneManager.LoadSceneAsync((int)(SceneController.SceneIndex.GameScene));
 		}
 
 		void LoadMainMenuScene() {
-			SceneManager.LoadSceneAsync((int)(Scene.MainMenuScene));
+			SceneManager.LoadSceneAsync((int)(SceneController.SceneIndex.MainMenuScene));
 		}
 	}
 }
