@@ -63,6 +63,11 @@ namespace Host
 			settings.soundToggle = Toggle("Sound", t, settings, "OnSoundValueChange");
 			settings.musicToggle = Toggle("Music", t, settings, "OnMusicValueChange");
 			settings.volumeSlider = UI("Volume", t, typeof(Slider)).GetComponent<Slider>();
+			foreach (Toggle on in new[] { settings.highToggle, settings.soundToggle, settings.musicToggle })
+			{
+				Set(on, "m_IsOn", true);
+			}
+			Set(settings.volumeSlider, "m_Value", 1f);
 			settings.volumeSlider.onValueChanged.AddPersistentCall(settings, "OnVolumeValueChange");
 			Button("Close", t, settings, "OnClickCloseButton");
 			return settings.gameObject;

@@ -32,7 +32,8 @@ namespace Host
 		static void Game()
 		{
 			Transform hud = UI("HUD", null).transform;
-			GameObject controllerObject = Make("GameController", null, typeof(AudioSource), typeof(TimeController), typeof(TargetsController), typeof(ExperiencePointsController));
+			// The points of a hit are counted before the hit that completes the targets ends the game.
+			GameObject controllerObject = Make("GameController", null, typeof(AudioSource), typeof(TimeController), typeof(ExperiencePointsController), typeof(TargetsController));
 			controllerObject.tag = "GameController";
 			controllerObject.GetComponent<AudioSource>().clip = Asset<AudioClip>("TimeRunningOutClip");
 			GameController controller = controllerObject.AddComponent<GameController>();

@@ -199,9 +199,9 @@ namespace RALSALIO
 
             if (Singleton<LevelController>.Instance.CurrentMode == ModeType.StoryMode)
             {
-                // The analytics status uses the star count, not statisfiedCount, so the time star
-                // counts here. Example: 30s left of a 60s level logs a percentage of 50.
-                string status = noOfStars >= 2 ? "completed" : "failed";
+                // The analytics status follows whether the level was cleared. Example: 30s left of
+                // a 60s level logs a percentage of 50.
+                string status = isLevelCleared ? "completed" : "failed";
                 int percentage = Mathf.CeilToInt((((float)timeController.currentTime / (float)Singleton<LevelController>.Instance.CurrentLevel.time) * 100f));
                 CustomEventsController.LogLevelEndedEvent(Singleton<LevelController>.Instance.CurrentLevel.levelNo, noOfStars, percentage, status);
             }

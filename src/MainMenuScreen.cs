@@ -250,7 +250,7 @@ namespace RALSALIO {
 					InventoryController.PurchaseRemoveAds();
 				});
 
-			CustomEventsController.LogButtonClickedEvent("button_restore");
+			CustomEventsController.LogButtonClickedEvent("button_no_ads");
 		}
 
 		public void OnClickRestore(RectTransform rt) {
@@ -262,7 +262,7 @@ namespace RALSALIO {
 					InventoryController.Instance.RestorePurchases();
 				});
 
-			CustomEventsController.LogButtonClickedEvent("button_no_ads");
+			CustomEventsController.LogButtonClickedEvent("button_restore");
 		}
 
 		/// <summary>

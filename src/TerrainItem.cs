@@ -155,9 +155,9 @@ namespace RALSALIO
                     GetComponent<Enemy>().OnHitByDinosaur();
                 }
 
-                // Removal delay by quality: Low 2 s, Medium 10 s, any other level 5 s; people and
+                // Removal delay by quality: Low 2 s, Medium 5 s, any other level 10 s; people and
                 // soldiers are always removed after 1 s.
-                float deathTime = 10f;
+                float deathTime = 5f;
 
                 if(SettingsDialogue.getSavedVisualQuality() ==  Visual_Quality.Low)
                 {
@@ -165,7 +165,7 @@ namespace RALSALIO
                 }
                 else if(SettingsDialogue.getSavedVisualQuality() !=  Visual_Quality.Medium)
                 {
-                    deathTime = 5f;
+                    deathTime = 10f;
                 }
 
                 if(itemType ==  TerrainItemType.Person || itemType ==  TerrainItemType.Soldier)
@@ -254,7 +254,7 @@ namespace RALSALIO
                     clip = soundController.clips.MetalHitClip1;
                 }
             }
-            else if (itemType == TerrainItemType.SignBoard || itemType == TerrainItemType.StreetLight || itemType == TerrainItemType.TrashCan)
+            else if (itemType == TerrainItemType.SignBoard || itemType == TerrainItemType.StreetLight)
             {
                 clip = soundController.clips.MetalHitClip2;
             }
