@@ -1,5 +1,6 @@
-using System;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,25 +12,51 @@ namespace Tests
 	/// </summary>
 	public class Session
 	{
+		/// <summary>
+		/// From the main menu to the first level's objective screen.
+		/// </summary>
+		public const string IntoLevel = "tap Story\ntap 0\ntap Play\nwait 1";
+
 		readonly StringWriter output = new StringWriter();
 
 		public Session(string prefsFile = null)
 		{
-			Console.SetOut(output);
+			System.Console.SetOut(output);
 			Host.Program.Start(prefsFile);
 		}
 
 		/// <summary>
-		/// Runs the commands, one a line, and returns what they printed.
+		/// Runs the commands, one a line, and returns all that was printed since the last call
+		/// (the start included), so that what the test's own calls print is kept too; no script
+		/// may have thrown.
 		/// </summary>
 		public string Run(string commands)
 		{
-			output.GetStringBuilder().Clear();
 			foreach (string line in commands.Split('\n'))
 			{
 				Host.Program.Run(line);
 			}
-			return output.ToString();
+			string printed = output.ToString();
+			output.GetStringBuilder().Clear();
+			// The engine logs a script's exception and goes on, as Unity does; no job may throw.
+			Assert.DoesNotContain("error: ", printed);
+			return printed;
+		}
+
+		/// <summary>
+		/// Commands hitting the items named prefix1 to prefixCOUNT.
+		/// </summary>
+		public static string Hits(string prefix, int count)
+		{
+			return string.Join("\n", Enumerable.Range(1, count).Select(i => "hit " + prefix + i));
+		}
+
+		/// <summary>
+		/// The live (active) object of that name, or null.
+		/// </summary>
+		public static GameObject Find(string name)
+		{
+			return Engine.Objects().FirstOrDefault(go => go.name == name);
 		}
 	}
 }

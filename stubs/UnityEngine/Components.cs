@@ -44,7 +44,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool mute;
-		public float volume = 1f;
 
 		public bool isPlaying { get; private set; }
 
@@ -91,7 +90,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider

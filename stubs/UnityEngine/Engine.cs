@@ -527,11 +527,6 @@ namespace UnityEngine
 		{
 			return max <= min ? min : generator.Next(min, max);
 		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (float)generator.NextDouble() * (max - min);
-		}
 	}
 
 	public static class Resources
@@ -576,13 +571,9 @@ namespace UnityEngine
 				{
 					values[parts[0]] = int.Parse(parts[2]);
 				}
-				else if (parts[1] == "float")
-				{
-					values[parts[0]] = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
-				}
 				else
 				{
-					values[parts[0]] = parts[2];
+					values[parts[0]] = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 		}
@@ -595,19 +586,15 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save()
 		{
 			if (file != null)
 			{
 				System.IO.File.WriteAllLines(file, values.Select(pair => pair.Key + "\t"
-					+ (pair.Value is int ? "int" : pair.Value is float ? "float" : "string") + "\t"
+					+ (pair.Value is int ? "int" : "float") + "\t"
 					+ Convert.ToString(pair.Value, System.Globalization.CultureInfo.InvariantCulture)));
 			}
 		}

@@ -8,10 +8,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	/// <summary>
 	/// A call set in the inspector: the target's method, given the stored argument, or the event's
 	/// own value when none is stored.
@@ -24,6 +20,9 @@ namespace UnityEngine.Events
 		public Object argument;
 	}
 
+	/// <summary>
+	/// Holds the calls the inspector stores; the game adds no listeners of its own.
+	/// </summary>
 	[Serializable]
 	public abstract class UnityEventBase
 	{
@@ -53,34 +52,18 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		List<UnityAction> listeners = new List<UnityAction>();
-
-		public void AddListener(UnityAction call)
-		{
-			listeners.Add(call);
-		}
-
 		public void Invoke()
 		{
 			InvokePersistent(null);
-			listeners.ToList().ForEach(call => call());
 		}
 	}
 
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call)
-		{
-			listeners.Add(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(arg0);
-			listeners.ToList().ForEach(call => call(arg0));
 		}
 	}
 }
