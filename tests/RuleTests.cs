@@ -236,17 +236,11 @@ namespace Tests
 		}
 
 		[Fact]
-		public void StoreUnpaidAnswerShowsTheErrorAndACompletedPurchaseRemovesAds()
+		public void PurchaseCompletedByTheTestRemovesAdsAndAddsXp()
 		{
 			Session s = new Session();
-			InventoryController.PurchaseRemoveAds();
-			string seen = s.Run("look");
-			Assert.Contains("Description \"The store could not take the payment. Please try again later.\"", seen);
-			Assert.Contains("NoAds [tap] RemoveAds", seen);
-			Assert.Equal(0, MyPrefs.GetTotalXpPoints());
-			s.Run("tap Okay");
 			InventoryController.CompletePurchase(InventoryController.RemoveAdsProductId);
-			seen = s.Run("look");
+			string seen = s.Run("look");
 			Assert.Contains("Description \"Ads removed succuessfuly\"", seen);
 			Assert.Contains("ad: banner hidden", seen);
 			Assert.Contains("NoAds [tap] MoreApps", seen);

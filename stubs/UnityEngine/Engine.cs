@@ -208,7 +208,7 @@ namespace UnityEngine
 
 		static MonoBehaviour[] Running()
 		{
-			return objects.ToArray().Where(go => go.live).SelectMany(go => go.components.ToArray()).OfType<MonoBehaviour>().Where(IsRunning).ToArray();
+			return Objects().SelectMany(go => go.components.ToArray()).OfType<MonoBehaviour>().Where(IsRunning).ToArray();
 		}
 
 		internal static IEnumerable<GameObject> Tree(GameObject root)

@@ -2,6 +2,7 @@
 // MonoBehaviour): plain objects with Unity's messages, written from the game's calls. No rendering.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -44,24 +45,12 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			go.transform.root.gameObject.keep = true;
+			Engine.GameObjectOf(target).transform.root.gameObject.keep = true;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (GameObject go in Engine.objects.ToArray())
-			{
-				if (go.live)
-				{
-					T found = go.GetComponent(typeof(T)) as T;
-					if (found != null)
-					{
-						return found;
-					}
-				}
-			}
-			return null;
+			return Engine.Objects().Select(go => go.GetComponent(typeof(T)) as T).FirstOrDefault(found => found != null);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -206,14 +195,7 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			foreach (GameObject go in Engine.objects.ToArray())
-			{
-				if (go.live && go.tag == tag)
-				{
-					return go;
-				}
-			}
-			return null;
+			return Engine.Objects().FirstOrDefault(go => go.tag == tag);
 		}
 
 		/// <summary>
