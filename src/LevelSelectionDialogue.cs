@@ -125,10 +125,10 @@ namespace RALSALIO
         {
             SoundController.PlayButtonSound();
             rt.DOShakeScale(0.5f, 0.1f, 10, 90);
-            // For example, 30 levels / 12 gives 2, so pages 0..2 can be reached before the end
-            // message appears.
-            int totalPages = Mathf.CeilToInt(Singleton<LevelController>.Instance.LevelList.Count / MAX_LEVELS_IN_ONE_EPISODE);
-            if (currentPage < totalPages)
+            // For example, 30 levels / 12 rounds up to 3 pages, so pages 0..2 can be reached
+            // before the end message appears.
+            int totalPages = Mathf.CeilToInt(Singleton<LevelController>.Instance.LevelList.Count / (float)MAX_LEVELS_IN_ONE_EPISODE);
+            if (currentPage < totalPages - 1)
             {
                 currentPage++;
                 prevButton.gameObject.SetActive(true);

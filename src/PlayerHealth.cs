@@ -81,7 +81,7 @@ namespace RALSALIO
 
                 public void HealSelf(float healingValue)
                 {
-                        currentHealth += healingValue;
+                        currentHealth = Mathf.Min(currentHealth + healingValue, startingHealth);
                         icon.transform.DOKill();
                         icon.localScale = Vector3.one;
                         icon.DOScale(1.3f, timeDurationOfFading).SetEase(Ease.OutBack).SetLoops(4, LoopType.Yoyo);

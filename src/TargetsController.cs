@@ -50,7 +50,7 @@ namespace RALSALIO
                 targetToHit      = Singleton<LevelController>.Instance.CurrentLevel.itemType;
             }
 
-            // In free mode this runs with 0/0, giving a fill of 0/0 as a float, which is NaN.
+            // In free mode this runs with 0/0, which shows an empty bar.
             Update_UI();
         }
 
@@ -64,13 +64,14 @@ namespace RALSALIO
             targetsText.text = currentTargets + "/" + targetsToAchieve;
             // Killing running tweens first stops repeated hits from stacking scale tweens; scale
             // is then reset to 1 so each pulse starts from the same size.
-            targetsText.DOKill();
+            targetsText.transform.DOKill();
             targetsText.transform.localScale = Vector3.one;
             // Two yoyo loops grow the text to 1.25 over 0.5 s and shrink it back, 1 s per pulse.
             targetsText.transform.DOScale(1.25f, 0.5f).SetEase(Ease.InOutSine).SetLoops(2, LoopType.Yoyo);
 
-            // Float division gives a fraction, e.g. 3 of 4 targets fills 0.75 of the bar.
-            float fillAmount = (float)currentTargets / targetsToAchieve;
+            // Float division gives a fraction, e.g. 3 of 4 targets fills 0.75 of the bar; no
+            // targets leaves it empty.
+            float fillAmount = targetsToAchieve > 0 ? (float)currentTargets / targetsToAchieve : 0f;
             targetsBar.DOKill();
             targetsBar.DOFillAmount(fillAmount, 0.5f);
         }
