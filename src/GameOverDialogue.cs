@@ -201,7 +201,7 @@ namespace RALSALIO
             {
                 // The analytics status follows whether the level was cleared. Example: 30s left of
                 // a 60s level logs a percentage of 50.
-                string status = isLevelCleared ? "completed" : "failed";
+                string status = isLevelCleared ? CustomEventsController.COMPLETED : CustomEventsController.FAILED;
                 int percentage = Mathf.CeilToInt((((float)timeController.currentTime / (float)Singleton<LevelController>.Instance.CurrentLevel.time) * 100f));
                 CustomEventsController.LogLevelEndedEvent(Singleton<LevelController>.Instance.CurrentLevel.levelNo, noOfStars, percentage, status);
             }
@@ -282,7 +282,7 @@ namespace RALSALIO
                 Invoke("LoadGameScene", .2f);
             });
             AdController.SharedInstance().ShowBestFullscreenAd();
-            CustomEventsController.LogButtonClickedEvent("button_restart_level");
+            CustomEventsController.LogButtonClickedEvent(CustomEventsController.EVENT_BUTTON_RESTART_LEVEL_CLICKED);
         }
 
         public void OnClickLeaderBoard(RectTransform rt)

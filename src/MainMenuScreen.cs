@@ -208,7 +208,7 @@ namespace RALSALIO {
 
 			UniRate.Instance.PromptIfNetworkAvailable();
 
-			CustomEventsController.LogButtonClickedEvent("button_feed_back");
+			CustomEventsController.LogButtonClickedEvent(CustomEventsController.EVENT_BUTTON_FEED_BACK_CLICKED);
 		}
 
 		public void OnClickMoreGamesButton (RectTransform rt) {
@@ -220,7 +220,7 @@ namespace RALSALIO {
 					AdController.SharedInstance().ShowBestFullscreenAd();
 				}
 
-			CustomEventsController.LogButtonClickedEvent("button_more_apps");
+			CustomEventsController.LogButtonClickedEvent(CustomEventsController.EVENT_BUTTON_MORE_APPS_CLICKED);
 		}
 
 		public void OnClickShowLeaderBoard(RectTransform rt) {
@@ -250,7 +250,7 @@ namespace RALSALIO {
 					InventoryController.PurchaseRemoveAds();
 				});
 
-			CustomEventsController.LogButtonClickedEvent("button_no_ads");
+			CustomEventsController.LogButtonClickedEvent(CustomEventsController.EVENT_BUTTON_NO_ADS_CLICKED);
 		}
 
 		public void OnClickRestore(RectTransform rt) {
@@ -262,7 +262,7 @@ namespace RALSALIO {
 					InventoryController.Instance.RestorePurchases();
 				});
 
-			CustomEventsController.LogButtonClickedEvent("button_restore");
+			CustomEventsController.LogButtonClickedEvent(CustomEventsController.EVENT_BUTTON_RESTORE);
 		}
 
 		/// <summary>
