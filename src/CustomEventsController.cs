@@ -47,12 +47,11 @@ namespace RALSALIO
 		{
 			// The button name is the event id, so every button shows up as its own event, each
 			// with value "yes".
-			var id = buttonName;
 			var parameters = new Dictionary<string, object>()
 			{
 				{ PARAM_VALUE, YES },
 			};
-			Analytics.CustomEvent(id, parameters);
+			Analytics.CustomEvent(buttonName, parameters);
 		}
 
 
@@ -62,8 +61,6 @@ namespace RALSALIO
 		/// </summary>
 		public static void LogLevelEndedEvent(int number, int starsAchieved, int time_remaining_percentage, string status)
 		{
-			var id = EVENT_LEVEL_ENDED;
-
 			var parameters = new Dictionary<string, object>()
 			{
 				{ PARAM_NUMBER, number},
@@ -72,49 +69,45 @@ namespace RALSALIO
 				{ PARAM_STARS, starsAchieved}
 			};
 
-			Analytics.CustomEvent(id, parameters);
+			Analytics.CustomEvent(EVENT_LEVEL_ENDED, parameters);
 		}
 
 		public static void LogModePlayedEvent(string status)
 		{
-			var id = EVENT_MODE_PLAYED;
 			var parameters = new Dictionary<string, object>()
 			{
 				{ PARAM_VALUE, status }
 			};
-			Analytics.CustomEvent(id, parameters);
+			Analytics.CustomEvent(EVENT_MODE_PLAYED, parameters);
 		}
 
 
 
 		public static void LogRateAppShownEvent()
 		{
-			var id = EVENT_RATE_APP_SHOWN;
 			var parameters = new Dictionary<string, object>()
 			{
 				{ PARAM_VALUE, YES }
 			};
-			Analytics.CustomEvent(id, parameters);
+			Analytics.CustomEvent(EVENT_RATE_APP_SHOWN, parameters);
 		}
 
 		public static void LogRewardVideoForExtraTimeEvent(string status)
 		{
-			var id = EVENT_REWARDED_VIDEO_FOR_EXTRA_TIME;
 			var parameters = new Dictionary<string, object>()
 			{
 				{ PARAM_VALUE, status }
 			};
-			Analytics.CustomEvent(id, parameters);
+			Analytics.CustomEvent(EVENT_REWARDED_VIDEO_FOR_EXTRA_TIME, parameters);
 		}
 
 		public static void LogRateAppResultEvent(string status)
 		{
-			var id = EVENT_RATE_APP_RESULT;
 			var parameters = new Dictionary<string, object>()
 			{
 				{ PARAM_VALUE, status }
 			};
-			Analytics.CustomEvent(id, parameters);
+			Analytics.CustomEvent(EVENT_RATE_APP_RESULT, parameters);
 		}
 
 	}

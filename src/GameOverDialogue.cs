@@ -126,7 +126,7 @@ namespace RALSALIO
                 TargetsController targetsController = controller.GetComponent<TargetsController>();
                 // For example, 3 of 4 targets gives 0.75, and only a ratio of 1 or more earns the
                 // star.
-                float fillPercentage = (float)targetsController.currentTargets / (float)targetsController.targetsToAchieve;
+                float fillPercentage = (float)targetsController.currentTargets / targetsController.targetsToAchieve;
                 targetBar.transform.GetChild(0).GetComponent<Image>().DOFillAmount(fillPercentage, 0.5f).SetDelay(delay);
                 delay += .5f;
                 if (fillPercentage >= 1)
@@ -202,7 +202,7 @@ namespace RALSALIO
                 // The analytics status follows whether the level was cleared. Example: 30s left of
                 // a 60s level logs a percentage of 50.
                 string status = isLevelCleared ? CustomEventsController.COMPLETED : CustomEventsController.FAILED;
-                int percentage = Mathf.CeilToInt((((float)timeController.currentTime / (float)Singleton<LevelController>.Instance.CurrentLevel.time) * 100f));
+                int percentage = Mathf.CeilToInt(timeController.currentTime / Singleton<LevelController>.Instance.CurrentLevel.time * 100f);
                 CustomEventsController.LogLevelEndedEvent(Singleton<LevelController>.Instance.CurrentLevel.levelNo, noOfStars, percentage, status);
             }
             Singleton<LeaderBoardController>.Instance.ReportXpPointsScore(pointsController.currentPoints);

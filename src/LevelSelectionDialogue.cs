@@ -220,7 +220,6 @@ namespace RALSALIO
                     else {
                         levelHolder.GetComponent<Image>().sprite = closeLevelSprite;
                         levelNoText.gameObject.SetActive(false);
-                        levelNoText.gameObject.SetActive(false);
                         starHolder.gameObject.SetActive(false);
                     }
                 }

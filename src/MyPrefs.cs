@@ -104,7 +104,7 @@ namespace RALSALIO
 				return defaultVal;
 
 			// Only a stored 1 reads as true; any other stored number, such as 2, reads as false.
-			return (val == 1) ? true : false;
+			return val == 1;
 		}
 
 

@@ -25,11 +25,8 @@ namespace RALSALIO {
 
 			Level level = LevelController.Instance.CurrentLevel;
 
-			string param = "Destroy "+SceneController.getColoredString(level.targetCount + " "+level.targetName + "s")+ "!";;
-			float delay = 0f;
-			targetText.DOText(param, 0.5f, true).SetDelay(delay);
-
-			delay += 0.5f;
+			string param = "Destroy "+SceneController.getColoredString(level.targetCount + " "+level.targetName + "s")+ "!";
+			targetText.DOText(param, 0.5f, true);
 
 			// Adds 360 degrees every 7.5 seconds and restarts forever, giving a steady spin of 48
 			// degrees per second.
@@ -47,7 +44,7 @@ namespace RALSALIO {
 				// missing, loading is tried again every frame.
 				Transform clone = Resources.Load<Transform>("Models/"+LevelController.Instance.CurrentLevel.targetName);
 				if (clone != null) {
-					Transform targetObject = MonoBehaviour.Instantiate(clone, targetPosition.position, Quaternion.identity) as Transform;
+					Transform targetObject = MonoBehaviour.Instantiate(clone, targetPosition.position, Quaternion.identity);
 					targetObject.SetParent(targetPosition);
 					// Scaled by 100 and moved to z = -60 so the world-sized model shows in front
 					// of the UI.

@@ -79,7 +79,7 @@ namespace RALSALIO
                 Transform savePtParticleSystem     = GetParticleSystemByName(SAVE_POINT_PARTICLE_SYSTEM_NAME);
                 // The marker is parented to the item so it follows it, and it keeps the prefab
                 // name so OnHit can find it with FindChild.
-                Transform savePointParticleSystems = Instantiate (savePtParticleSystem, transform) as Transform;
+                Transform savePointParticleSystems = Instantiate (savePtParticleSystem, transform);
                 savePointParticleSystems.localScale    = Vector3.one;
                 savePointParticleSystems.localPosition = Vector3.zero;
                 savePointParticleSystems.name          = SAVE_POINT_PARTICLE_SYSTEM_NAME;
@@ -210,7 +210,7 @@ namespace RALSALIO
                 Transform particleSystem     = GetParticleSystemByName(particleSystemName);
                 // Spawned at the item's position but not parented, so the effect survives after
                 // the item is destroyed.
-                Transform gasCanParticleSys  = Instantiate(particleSystem, transform.position, particleSystem.rotation) as Transform;
+                Transform gasCanParticleSys  = Instantiate(particleSystem, transform.position, particleSystem.rotation);
                 // Each effect copy is removed after 5 s.
                 Destroy(gasCanParticleSys.gameObject, 5f);
             }
