@@ -83,7 +83,7 @@ namespace RALSALIO
 
             float delay = 0.25f;
             int noOfStars = 0;
-            int statisfiedCount = 0;
+            int satisfiedCount = 0;
             gameObject.SetActive(true);
             transform.DOScale(1f, .5f).SetDelay(delay).SetEase(Ease.OutBack);
             delay += .5f;
@@ -94,7 +94,7 @@ namespace RALSALIO
             delay += .5f;
             if (timeController.currentTime >= 2f)
             {
-                // The time star counts toward noOfStars but not toward statisfiedCount, so time
+                // The time star counts toward noOfStars but not toward satisfiedCount, so time
                 // alone never clears a level.
                 noOfStars++;
                 timeSavedBar.transform.GetChild(1).DOScale(1, .5f).SetEase(Ease.OutBack).SetDelay(delay);
@@ -105,7 +105,7 @@ namespace RALSALIO
 
             if (pointsController.currentPoints >= 50)
             {
-                statisfiedCount++;
+                satisfiedCount++;
                 noOfStars++;
                 // The xp text animates only when the threshold is reached.
                 xpPointsText.DOText(pointsController.currentPoints + string.Empty, .5f).SetDelay(delay);
@@ -118,7 +118,7 @@ namespace RALSALIO
                 if (noOfStars >= 2)
                 {
                     noOfStars++;
-                    statisfiedCount++;
+                    satisfiedCount++;
                 }
             }
             else
@@ -131,7 +131,7 @@ namespace RALSALIO
                 delay += .5f;
                 if (fillPercentage >= 1)
                 {
-                    statisfiedCount++;
+                    satisfiedCount++;
                     noOfStars++;
                     targetBar.transform.GetChild(1).DOScale(1, .5f).SetEase(Ease.OutBack).SetDelay(delay);
                     delay += .5f;
@@ -150,7 +150,7 @@ namespace RALSALIO
             }
 
             // Two of xp, targets and the endless bonus must be satisfied to clear the level.
-            bool isLevelCleared = statisfiedCount >= 2;
+            bool isLevelCleared = satisfiedCount >= 2;
             if (isLevelCleared)
             {
                 Singleton<SoundController>.Instance.PlayFX(Singleton<SoundController>.Instance.clips.GameSuccessClip);

@@ -121,8 +121,8 @@ namespace RALSALIO {
 			} else {
 				// The purchase type arrives boxed as an int, so it is unboxed to int before the
 				// enum cast.
-				PurchaseType purchasetType = (PurchaseType)((int)extras[InventoryExtraKey.EXTRA_PURCHASE_TYPE]);
-				if (purchasetType == PurchaseType.RESTORE) {
+				PurchaseType purchaseType = (PurchaseType)((int)extras[InventoryExtraKey.EXTRA_PURCHASE_TYPE]);
+				if (purchaseType == PurchaseType.RESTORE) {
 					Dialogue.InstantiateInfoDialogue().SetDescription("Restore purchases successful");
 					return;
 				}
@@ -175,8 +175,8 @@ namespace RALSALIO {
 				// mode.
 				LevelController.Instance.CurrentMode = ModeType.FreeMode;
 
-				UpgradeDialog story = SceneController.InstantiateUpgradeScreen();
-				story.Show(() => {
+				UpgradeDialog upgradeDialog = SceneController.InstantiateUpgradeScreen();
+				upgradeDialog.Show(() => {
 					
 					SceneController.InstantiateMainMenuScreen().Show(PositionType.Left);
 				}, PositionType.Right);

@@ -22,9 +22,9 @@ namespace RALSALIO
 		private const string SelectedPointsMultiplyerPREFS ="SelectedPointsMultiplyerPREFS";
 		private const string ExtraTimePREFS = "ExtraTimePREFS";
 
-		public static void SetSelectedCharacter(int character_numer)
+		public static void SetSelectedCharacter(int characterNumber)
 		{
-			PlayerPrefs.SetInt(SelectedCharacterPREFS, character_numer);
+			PlayerPrefs.SetInt(SelectedCharacterPREFS, characterNumber);
 		}
 		public static int GetSelectedCharacter()
 		{

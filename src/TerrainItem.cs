@@ -210,9 +210,9 @@ namespace RALSALIO
                 Transform particleSystem     = GetParticleSystemByName(particleSystemName);
                 // Spawned at the item's position but not parented, so the effect survives after
                 // the item is destroyed.
-                Transform gasCanParticleSys  = Instantiate(particleSystem, transform.position, particleSystem.rotation);
+                Transform spawnedParticleSystem = Instantiate(particleSystem, transform.position, particleSystem.rotation);
                 // Each effect copy is removed after 5 s.
-                Destroy(gasCanParticleSys.gameObject, 5f);
+                Destroy(spawnedParticleSystem.gameObject, 5f);
             }
         }
 
