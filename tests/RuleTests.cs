@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The rules the jobs rest on, related cases grouped in one test each.
+	/// The rules the player's actions rest on, related cases grouped in one test each.
 	/// </summary>
 	public class RuleTests
 	{

@@ -38,7 +38,7 @@ namespace Tests
 			}
 			string printed = output.ToString();
 			output.GetStringBuilder().Clear();
-			// The engine logs a script's exception and goes on, as Unity does; no job may throw.
+			// The engine logs a script's exception and goes on, as Unity does; no player action may throw.
 			Assert.DoesNotContain("error: ", printed);
 			return printed;
 		}

@@ -8,9 +8,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// One test a job of design.md's "Jobs" list, driven by typed commands as a player would.
+	/// One test for each thing a player does, driven by typed commands as a player would.
 	/// </summary>
-	public class JobTests
+	public class PlayerActionTests
 	{
 		static float Clock()
 		{
