@@ -120,7 +120,7 @@ namespace Tests
 
 		/// <summary>
 		/// Five hits of other items give the XP star; the dinosaur then dies with time left, so
-		/// story shows time and XP stars, targets missed: failed, and so logged (mended).
+		/// story shows time and XP stars, targets missed: failed, and so logged.
 		/// Free mode gives the third star for time and XP and clears, saving no level's stars.
 		/// </summary>
 		[Fact]
